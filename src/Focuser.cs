@@ -24,7 +24,7 @@ namespace ASCOM.FcusbCombo
         /// </summary>
         private enum Constants { MAXSTEP = 100000, DEF_POSITION = 50000 };
 
-        static string driverID = "ASCOM.FcusbCombo.Focuser";
+        internal static string driverID = "ASCOM.FcusbCombo.Focuser";
 
         private static string driverDescription = "FCUSB Combination Focuser Driver";
         private static string driverName = "FCUSB Combination Focuser";

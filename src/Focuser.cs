@@ -34,7 +34,7 @@ namespace ASCOM.FcusbCombo
         static bool ledEnabled = true;
         static bool motorReversed = false;
         static int motorSpeed = 255;
-        static bool focuserMoving = false;
+        static volatile bool focuserMoving = false;
         private FCUSB_DLL.FCUSB.PWMStates PWMState = FCUSB_DLL.FCUSB.PWMStates.Freq16X;
         static bool relativeFocuser = true;
         static int focuserPosition = (int)Constants.DEF_POSITION;
@@ -110,6 +110,7 @@ namespace ASCOM.FcusbCombo
                 p.WriteValue(driverID, "Position", Convert.ToString((int)(Constants.DEF_POSITION)));
                 focuserPosition = (int)Constants.DEF_POSITION;
             }
+            p.Dispose();
         }
 
         #region ASCOM Registration
@@ -371,10 +372,10 @@ namespace ASCOM.FcusbCombo
 
             // The move is timed, not counted: each step is one millisecond of motor run time. For
             // example, a relative move of -2500 sets a 2500 ms interval and drives the motor in
-            // reverse. A zero move returns before the timer, LED or motor are touched.
+            // reverse. A zero move returns before the timer starts or the LED or motor are touched.
             if (steps > 0) { timerPtr.Interval = steps; }
             else if (steps < 0) { timerPtr.Interval = -steps; }
-            else { return; }
+            else { timerPtr.Dispose(); p.Dispose(); return; }
 
             timerPtr.Elapsed += new ElapsedEventHandler(OnTimedEvent);
 
@@ -404,6 +405,7 @@ namespace ASCOM.FcusbCombo
 
             FCUSB_DLL.FCUSB.FocuserOff();
             timerPtr.Enabled = false;
+            timerPtr.Dispose();
             if (ledEnabled) { FCUSB_DLL.FCUSB.LEDRed(); }
 
             if (!relativeFocuser)
@@ -413,6 +415,7 @@ namespace ASCOM.FcusbCombo
                 // it.
                 p.WriteValue(driverID, "Position", Position.ToString());
             }
+            p.Dispose();
         }
 
         public string Name
@@ -430,9 +433,11 @@ namespace ASCOM.FcusbCombo
                 // Position is only available in absolute mode. A relative focuser has no known
                 // position.
                 if (relativeFocuser) { throw new PropertyNotImplementedException(); }
-                Profile p = new Profile();
-                p.DeviceType = "Focuser";
-                return int.Parse(p.GetValue(driverID, "Position", string.Empty, Convert.ToString((int)(Constants.DEF_POSITION))));
+                using (Profile p = new Profile())
+                {
+                    p.DeviceType = "Focuser";
+                    return int.Parse(p.GetValue(driverID, "Position", string.Empty, Convert.ToString((int)(Constants.DEF_POSITION))));
+                }
             }
         }
 

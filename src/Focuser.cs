@@ -51,8 +51,8 @@ namespace ASCOM.FcusbCombo
             // check if the driver is in the registry
             //  if so then error check values
             // if any errors or not in the registry then make the registry and set default
-            bool bok = false;
-            int iok;
+            bool invalid = false;
+            int flag;
             Profile p = new Profile();
             p.DeviceType = "Focuser";
 
@@ -63,39 +63,39 @@ namespace ASCOM.FcusbCombo
                 // same as a bad number.
                 if (!Enum.IsDefined(typeof(FCUSB_DLL.FCUSB.PWMStates), PWMState))
                 {
-                    bok = true;
+                    invalid = true;
                 }
 
-                iok = int.Parse(p.GetValue(driverID, "LEDEnabled", string.Empty, "1"));
-                if (iok == 0) { ledEnabled = false; }
-                else if (iok == 1) { ledEnabled = true; }
-                else { bok = true; }
-                iok = int.Parse(p.GetValue(driverID, "Reversed", string.Empty, "0"));
-                if (iok == 0) { motorReversed = false; }
-                else if (iok == 1) { motorReversed = true; }
-                else { bok = true; }
-                iok = int.Parse(p.GetValue(driverID, "Relative", string.Empty, "1"));
-                if (iok == 0) { relativeFocuser = false; }
-                else if (iok == 1) { relativeFocuser = true; }
-                else { bok = true; }
+                flag = int.Parse(p.GetValue(driverID, "LEDEnabled", string.Empty, "1"));
+                if (flag == 0) { ledEnabled = false; }
+                else if (flag == 1) { ledEnabled = true; }
+                else { invalid = true; }
+                flag = int.Parse(p.GetValue(driverID, "Reversed", string.Empty, "0"));
+                if (flag == 0) { motorReversed = false; }
+                else if (flag == 1) { motorReversed = true; }
+                else { invalid = true; }
+                flag = int.Parse(p.GetValue(driverID, "Relative", string.Empty, "1"));
+                if (flag == 0) { relativeFocuser = false; }
+                else if (flag == 1) { relativeFocuser = true; }
+                else { invalid = true; }
 
                 motorSpeed = int.Parse(p.GetValue(driverID, "Speed", string.Empty, Convert.ToString(255)));
-                if (motorSpeed <= 0) { bok = true; }
-                else if (motorSpeed > 255) { bok = true; }
+                if (motorSpeed <= 0) { invalid = true; }
+                else if (motorSpeed > 255) { invalid = true; }
                 // Valid positions are 1 to 100000. Zero or negative, or above the maximum,
                 // triggers the reset below.
                 focuserPosition = int.Parse(p.GetValue(driverID, "Position", string.Empty, Convert.ToString((int)(Constants.DEF_POSITION))));
-                if (focuserPosition <= 0) { bok = true; }
-                else if (focuserPosition > 100000) { bok = true; }
+                if (focuserPosition <= 0) { invalid = true; }
+                else if (focuserPosition > 100000) { invalid = true; }
             }
             catch (FormatException)
             {
                 // Any unparsable value triggers a reset of all settings, not just the bad one.
-                bok = true;
+                invalid = true;
             }
             // One bad value resets every setting to its default, both in the profile and in the
             // fields, so the two never disagree after loading.
-            if (bok)
+            if (invalid)
             {
                 p.WriteValue(driverID, "PWMFreq", "3");
                 PWMState = FCUSB_DLL.FCUSB.PWMStates.Freq16X;
@@ -213,7 +213,7 @@ namespace ASCOM.FcusbCombo
             }
             set
             {
-                bool bok = false;
+                bool openFailed = false;
                 // Setting the current state again does nothing, so the board is not reopened or
                 // closed twice.
                 if (value == IsConnected)
@@ -237,7 +237,7 @@ namespace ASCOM.FcusbCombo
                     }
                     else
                     {
-                        bok = true;
+                        openFailed = true;
                     }
                 }
                 else
@@ -245,7 +245,7 @@ namespace ASCOM.FcusbCombo
                     FCUSB_DLL.FCUSB.Close();
                 }
                 // Throws only when opening failed. Disconnecting never throws here.
-                if (bok) { throw new ASCOM.DriverException("FCUSB not connected"); }
+                if (openFailed) { throw new ASCOM.DriverException("FCUSB not connected"); }
             }
         }
 

@@ -86,7 +86,7 @@ namespace ASCOM.FcusbCombo
                 // triggers the reset below.
                 focuserPosition = int.Parse(p.GetValue(driverID, "Position", string.Empty, Convert.ToString((int)(Constants.DEF_POSITION))));
                 if (focuserPosition <= 0) { invalid = true; }
-                else if (focuserPosition > 100000) { invalid = true; }
+                else if (focuserPosition > (int)Constants.MAXSTEP) { invalid = true; }
             }
             catch (FormatException)
             {
